@@ -101,9 +101,8 @@ public class BlockTests
   public void Type3IsParameterizedWithTwoWaitsThenWritesUnmasked()
   {
     Configure(3, 1, 1);
-    fb.xActivate = true;
     long lStart = watch.ElapsedMilliseconds;
-    Run(6000, () => fb.xActive || fb.xError);
+    Activate();
     AssertState(70, true, false, 32768, 0, 32816u << 16 | 32857);
     Assert.Equal(32816u << 16, log.Last(e => e.iStep == 20).dwOutput);
     Assert.InRange(log.First(e => e.iStep == 21).lMs - lStart, 2000, 3000);
