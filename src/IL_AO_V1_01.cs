@@ -134,6 +134,8 @@ namespace ProConOS_eCLR
     public ushort __temp_74;
     public bool __temp_75;
     public bool __temp_76;
+    public bool __temp_77;
+    public bool __temp_78;
 
     public void __Init()
     {
@@ -601,19 +603,23 @@ namespace ProConOS_eCLR
         }
         r_Value_CH1 = udtChannel1.rNormValue;
         r_Value_CH2 = udtChannel2.rNormValue;
-        // The channel 1 range check runs whatever iSelectChannels is set to. Channel 2 is checked
-        // only when it is selected.
-        if(r_Value_CH1 < udtChannel1.rLO_Limit)
+        // Each channel's range is checked only when the channel is selected.
+        __temp_77 = iSelectChannels == 0;
+        __temp_78 = iSelectChannels == 1;
+        if((__temp_77 | __temp_78) == true)
         {
-          xError = true;
-          wDiagCode = (ushort)49920;
-          wAddDiagCode = 1;
-        }
-        if(r_Value_CH1 > udtChannel1.rHI_Limit)
-        {
-          xError = true;
-          wDiagCode = (ushort)49920;
-          wAddDiagCode = 2;
+          if(r_Value_CH1 < udtChannel1.rLO_Limit)
+          {
+            xError = true;
+            wDiagCode = (ushort)49920;
+            wAddDiagCode = 1;
+          }
+          if(r_Value_CH1 > udtChannel1.rHI_Limit)
+          {
+            xError = true;
+            wDiagCode = (ushort)49920;
+            wAddDiagCode = 2;
+          }
         }
         __temp_65 = iSelectChannels == 0;
         __temp_66 = iSelectChannels == 2;

@@ -150,7 +150,6 @@ public class BlockTests
     else
     {
       fb.udtChannel1.rHI_Limit = 0;
-      fb.udtChannel1.rNormValue = 0;
     }
     Activate();
     Cycle();
